@@ -1,0 +1,135 @@
+// Stand-in for the Unity engine's object model (UnityEngine.Object, GameObject, Component,
+// Behaviour, MonoBehaviour, Transform): not the engine, only what the parts use, done plainly.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        private string objectName = "";
+        internal bool destroyed;
+
+        public virtual string name { get => objectName; set => objectName = value; }
+
+        /// <summary>Destroys at once; from then on the object compares equal to null.</summary>
+        public static void Destroy(Object obj)
+        {
+            if (obj is null || obj.destroyed) return;
+            obj.destroyed = true;
+            obj.OnDestroyed();
+        }
+
+        internal virtual void OnDestroyed() { }
+
+        private static bool IsNull(Object obj) => obj is null || obj.destroyed;
+
+        public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object obj) => !IsNull(obj);
+        public override bool Equals(object other) => other is Object o ? this == o : other is null && IsNull(this);
+        public override int GetHashCode() => base.GetHashCode();
+        public override string ToString() => name;
+    }
+
+    public class GameObject : Object
+    {
+        private readonly List<Component> components = new List<Component>();
+
+        public Transform transform { get; }
+        public bool activeSelf { get; private set; } = true;
+
+        public GameObject(string name = "New Game Object")
+        {
+            this.name = name;
+            transform = new Transform();
+            Attach(transform);
+        }
+
+        private void Attach(Component component)
+        {
+            component.gameObject = this;
+            components.Add(component);
+        }
+
+        /// <summary>Adds a component and runs its Awake at once, as the engine does.</summary>
+        public Component AddComponent(Type type)
+        {
+            var component = (Component)Activator.CreateInstance(type, true);
+            Attach(component);
+            if (component is MonoBehaviour behaviour)
+                EngineLoop.Register(behaviour);
+            EngineLoop.Call(component, "Awake");
+            return component;
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
+
+        public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+
+        public void SetActive(bool value) => activeSelf = value;
+
+        internal void Remove(Component component) => components.Remove(component);
+
+        internal override void OnDestroyed()
+        {
+            foreach (var component in components.ToList())
+                Destroy(component);
+            foreach (var child in transform.children.ToList())
+                Destroy(child.gameObject);
+        }
+    }
+
+    public class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+        public Transform transform => gameObject.transform;
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
+
+        public T GetComponent<T>() => gameObject.GetComponent<T>();
+
+        internal override void OnDestroyed() => gameObject.Remove(this);
+    }
+
+    public class Behaviour : Component
+    {
+        public bool enabled { get; set; } = true;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        /// <summary>Calls the named method after <paramref name="time"/> seconds, then every <paramref name="repeatRate"/> seconds.</summary>
+        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
+            EngineLoop.Schedule(this, methodName, Time.time + time, repeatRate);
+    }
+
+    public class Transform : Component
+    {
+        internal readonly List<Transform> children = new List<Transform>();
+        private Vector3 localPos;
+
+        public Transform parent { get; private set; }
+
+        /// <summary>Relative to the parent, so a child follows its parent's movement.</summary>
+        public Vector3 localPosition { get => localPos; set => localPos = value; }
+
+        public Vector3 position
+        {
+            get => parent == null ? localPos : parent.position + localPos;
+            set => localPos = parent == null ? value : value - parent.position;
+        }
+
+        /// <summary>Reparents, keeping the world position.</summary>
+        public void SetParent(Transform newParent)
+        {
+            var world = position;
+            parent?.children.Remove(this);
+            parent = newParent;
+            newParent?.children.Add(this);
+            position = world;
+        }
+    }
+}
