@@ -19,6 +19,7 @@ internal static partial class Program
             "001_ExtendedDaytime" => ExtendedDaytime,
             "002_SkillBasedCarryweight" => SkillBasedCarryweight,
             "008_TeleporterTitle" => TeleporterTitle,
+            "011_PlacementUnlocked" => PlacementUnlocked,
             _ => null
         };
         if (part == null)

@@ -25,6 +25,23 @@ namespace UnityEngine
 
         private static bool IsNull(Object obj) => obj is null || obj.destroyed;
 
+        /// <summary>A copy of a GameObject at that position, with copies of its components, each woken as the engine does.</summary>
+        public static GameObject Instantiate(GameObject original, Vector3 position)
+        {
+            var copy = new GameObject(original.name + "(Clone)");
+            copy.transform.position = position;
+            foreach (var component in original.components.Where(c => c is not UnityEngine.Transform && !c.destroyed).ToList())
+                copy.AddComponent(component.GetType(), c => CopyFields(component, c));
+            return copy;
+        }
+
+        private static void CopyFields(object from, object to)
+        {
+            for (var type = from.GetType(); type != typeof(Component); type = type.BaseType)
+                foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    field.SetValue(to, field.GetValue(from));
+        }
+
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object obj) => !IsNull(obj);
@@ -35,7 +52,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
-        private readonly List<Component> components = new List<Component>();
+        internal readonly List<Component> components = new List<Component>();
 
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
@@ -54,10 +71,13 @@ namespace UnityEngine
         }
 
         /// <summary>Adds a component and runs its Awake at once, as the engine does.</summary>
-        public Component AddComponent(Type type)
+        public Component AddComponent(Type type) => AddComponent(type, null);
+
+        internal Component AddComponent(Type type, Action<Component> beforeAwake)
         {
             var component = (Component)Activator.CreateInstance(type, true);
             Attach(component);
+            beforeAwake?.Invoke(component);
             if (component is MonoBehaviour behaviour)
                 EngineLoop.Register(behaviour);
             EngineLoop.Call(component, "Awake");
@@ -91,7 +111,19 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        internal override void OnDestroyed() => gameObject.Remove(this);
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.parent)
+                if (t.gameObject.GetComponent<T>() is T found)
+                    return found;
+            return default;
+        }
+
+        internal override void OnDestroyed()
+        {
+            gameObject.Remove(this);
+            EngineLoop.Call(this, "OnDestroy");
+        }
     }
 
     public class Behaviour : Component

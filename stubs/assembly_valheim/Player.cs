@@ -18,12 +18,48 @@ public class Player : Humanoid
     public static Player m_localPlayer;
 
     public float m_maxCarryWeight = 300f;
+    public float m_maxPlaceDistance = 5f;
+    public Piece m_hoveringPiece;
     private Skills m_skills = new Skills();
 
     public Skills GetSkills() => m_skills;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public float GetMaxCarryWeight() => m_maxCarryWeight;
+
+    /// <summary>
+    /// The placement ray test; a hit on a collider with an attached Rigidbody (a ship) is refused.
+    /// That check is IL instructions 23 to 27.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool PieceRayTest(out Vector3 point, out Vector3 normal, out Piece piece, out Heightmap heightmap, out Collider waterSurface, bool water)
+    {
+        int layerMask = water ? 2 : 1;
+        waterSurface = null;
+        if (Physics.Raycast(transform.position, Vector3.forward, out RaycastHit hit, m_maxPlaceDistance, layerMask) && hit.collider && !hit.collider.attachedRigidbody)
+        {
+            point = hit.point;
+            normal = hit.normal;
+            piece = hit.collider.GetComponentInParent<Piece>();
+            heightmap = hit.collider.GetComponent<Heightmap>();
+            return true;
+        }
+        point = Vector3.zero;
+        normal = Vector3.zero;
+        piece = null;
+        heightmap = null;
+        return false;
+    }
+
+    /// <summary>Places a copy of the piece where the ray test hits; false when it hits nothing placeable.</summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public bool PlacePiece(Piece piece)
+    {
+        if (!PieceRayTest(out Vector3 point, out _, out _, out _, out _, false))
+            return false;
+        Instantiate(piece.gameObject, point);
+        return true;
+    }
 
     /// <summary>Shows a message on the HUD; here it is printed as the HUD would show it.</summary>
     public void Message(MessageHud.MessageType type, string msg) => Console.WriteLine($"HUD {type}: {msg}");
