@@ -20,6 +20,8 @@ internal static partial class Program
             "002_SkillBasedCarryweight" => SkillBasedCarryweight,
             "008_TeleporterTitle" => TeleporterTitle,
             "011_PlacementUnlocked" => PlacementUnlocked,
+            "005_On" => OnWorld,
+            "010_On" => OnFileHelpers,
             _ => null
         };
         if (part == null)

@@ -108,3 +108,12 @@ namespace UnityEngine
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
     }
 }
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        /// <summary>Where the game keeps its saves: here the game folder, the current directory.</summary>
+        public static string persistentDataPath => System.IO.Directory.GetCurrentDirectory();
+    }
+}
