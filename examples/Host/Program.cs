@@ -22,6 +22,7 @@ internal static partial class Program
             "011_PlacementUnlocked" => PlacementUnlocked,
             "005_On" => OnWorld,
             "010_On" => OnFileHelpers,
+            "007_BarbarianArmor" => BarbarianArmor,
             _ => null
         };
         if (part == null)

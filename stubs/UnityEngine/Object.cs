@@ -54,7 +54,11 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
 
+        private readonly HashSet<Component> awake = new HashSet<Component>();
+
         public Transform transform { get; }
+
+        /// <summary>Awake runs only on an active object: on an inactive one, when it is activated.</summary>
         public bool activeSelf { get; private set; } = true;
 
         public GameObject(string name = "New Game Object")
@@ -80,8 +84,14 @@ namespace UnityEngine
             beforeAwake?.Invoke(component);
             if (component is MonoBehaviour behaviour)
                 EngineLoop.Register(behaviour);
-            EngineLoop.Call(component, "Awake");
+            if (activeSelf) Wake(component);
             return component;
+        }
+
+        private void Wake(Component component)
+        {
+            if (awake.Add(component))
+                EngineLoop.Call(component, "Awake");
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -90,7 +100,13 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
 
-        public void SetActive(bool value) => activeSelf = value;
+        public void SetActive(bool value)
+        {
+            activeSelf = value;
+            if (value)
+                foreach (var component in components.ToList())
+                    Wake(component);
+        }
 
         internal void Remove(Component component) => components.Remove(component);
 
@@ -101,6 +117,11 @@ namespace UnityEngine
             foreach (var child in transform.children.ToList())
                 Destroy(child.gameObject);
         }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
     }
 
     public class Component : Object

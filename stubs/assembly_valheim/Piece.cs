@@ -12,6 +12,14 @@ public class Piece : MonoBehaviour
     public bool m_groundOnly;
     public bool m_notOnWood;
 
+    public class Requirement
+    {
+        public ItemDrop m_resItem;
+        public int m_amount = 1;
+        public int m_amountPerLevel = 1;
+        public bool m_recover = true;
+    }
+
     private void Awake() => m_allPieces.Add(this);
 
     private void OnDestroy() => m_allPieces.Remove(this);

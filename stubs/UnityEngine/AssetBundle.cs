@@ -1,0 +1,74 @@
+// Stand-in for the Unity engine's asset bundles and materials (AssetBundle, Material). The real
+// bundles can't be had: a bundle here is a plain-text placeholder, one asset a line:
+//   <asset name> <component type> <component type> ...
+// LoadAsset<GameObject> builds a GameObject of that name carrying those components (types of the
+// game or the engine, found by name). Blank lines and lines starting with # are skipped.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class AssetBundle : Object
+    {
+        private readonly Dictionary<string, string[]> assets = new Dictionary<string, string[]>();
+        private readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+        public static AssetBundle LoadFromStream(Stream stream)
+        {
+            var bundle = new AssetBundle();
+            using var reader = new StreamReader(stream);
+            foreach (var line in reader.ReadToEnd().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
+            {
+                var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                bundle.assets[words[0]] = words.Skip(1).ToArray();
+            }
+            return bundle;
+        }
+
+        public T LoadAsset<T>(string name) where T : Object
+        {
+            if (loaded.TryGetValue(name, out var found)) return found as T;
+            if (!assets.TryGetValue(name, out var components)) return null;
+            Object asset;
+            if (typeof(T) == typeof(GameObject))
+            {
+                var gameObject = new GameObject(name);
+                foreach (var component in components)
+                    gameObject.AddComponent(FindType(component));
+                asset = gameObject;
+            }
+            else
+            {
+                asset = (Object)Activator.CreateInstance(typeof(T), true);
+                asset.name = name;
+            }
+            return (T)(loaded[name] = asset);
+        }
+
+        /// <summary>Frees the bundle; with true, the assets loaded from it are destroyed too.</summary>
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (unloadAllLoadedObjects)
+                foreach (var asset in loaded.Values)
+                    Destroy(asset);
+            Destroy(this);
+        }
+
+        private static Type FindType(string name) =>
+            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name) ?? a.GetType("UnityEngine." + name)).FirstOrDefault(t => t != null)
+            ?? throw new InvalidDataException("Unknown component type in asset bundle: " + name);
+    }
+
+    public class Material : Object
+    {
+        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+
+        public Material(string name) => this.name = name;
+
+        public float GetFloat(string name) => floats.TryGetValue(name, out var value) ? value : 0f;
+
+        public void SetFloat(string name, float value) => floats[name] = value;
+    }
+}
