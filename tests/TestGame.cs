@@ -43,6 +43,28 @@ internal static class TestGame
 
     public static BaseUnityPlugin Plugin(string guid) => Chainloader.PluginInfos[guid].Instance;
 
+    /// <summary>
+    /// Runs examples/Host in its own process from a game folder, for parts whose plug-in reads the
+    /// command line or must start fresh each run; returns what it prints.
+    /// </summary>
+    public static string RunHost(string gameFolder, System.Collections.Generic.IEnumerable<string> args)
+    {
+        var start = new System.Diagnostics.ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
+        {
+            WorkingDirectory = gameFolder,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+        foreach (var arg in args) start.ArgumentList.Add(arg);
+        using var process = System.Diagnostics.Process.Start(start);
+        var errors = process.StandardError.ReadToEndAsync();
+        string output = process.StandardOutput.ReadToEnd();
+        Assert.True(process.WaitForExit(60000), "the host did not stop");
+        Assert.True(process.ExitCode == 0, output + errors.Result);
+        return output;
+    }
+
     /// <summary>What the action prints to the console.</summary>
     public static string Output(Action action)
     {

@@ -23,6 +23,7 @@ internal static partial class Program
             "005_On" => OnWorld,
             "010_On" => OnFileHelpers,
             "007_BarbarianArmor" => BarbarianArmor,
+            "003_SkipMenu" => SkipMenu,
             _ => null
         };
         if (part == null)

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's player loop, time, maths and log: not the engine, a plain
-// stand-in. EngineLoop is the small frame driver that the host and the tests call to play frames.
+// stand-in. EngineLoop is the small frame driver that the host and the tests call to play frames;
+// it plays none once the application quits.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,6 +40,7 @@ namespace UnityEngine
         /// <summary>Plays one frame: time moves on, new behaviours Start, live ones Update, due invokes run.</summary>
         public static void Frame(float deltaTime = FrameTime)
         {
+            if (Application.isQuitting) return;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             Time.frameCount++;
@@ -109,11 +111,3 @@ namespace UnityEngine
     }
 }
 
-namespace UnityEngine
-{
-    public static class Application
-    {
-        /// <summary>Where the game keeps its saves: here the game folder, the current directory.</summary>
-        public static string persistentDataPath => System.IO.Directory.GetCurrentDirectory();
-    }
-}
