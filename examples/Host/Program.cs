@@ -24,6 +24,7 @@ internal static partial class Program
             "010_On" => OnFileHelpers,
             "007_BarbarianArmor" => BarbarianArmor,
             "003_SkipMenu" => SkipMenu,
+            "006_CreatureLevelControl" => CreatureLevelControl,
             _ => null
         };
         if (part == null)

@@ -137,12 +137,9 @@ namespace Jotunn.Managers
         /// <summary>Adds a token to the game's English table; an existing one is kept unless forceReplace.</summary>
         public void AddToken(string token, string value, bool forceReplace = false)
         {
-            var localization = Localization.instance;
-            string current = localization.GetSelectedLanguage();
-            localization.SetupLanguage("English");
-            if (forceReplace || localization.Localize(token) == token)
-                localization.AddWord(token, value);
-            localization.SetupLanguage(current);
+            var english = new Localization();
+            if (forceReplace || !english.TryTranslate(token, out _))
+                english.AddWord(token, value);
         }
     }
 }

@@ -73,11 +73,11 @@ public class CraftingStation : MonoBehaviour
     public string m_name = "";
 }
 
-/// <summary>The game's translations: one table of words a language, tokens written $word in texts.</summary>
+/// <summary>The game's translations: one table of words a language, shared by every Localization; tokens are written $word in texts.</summary>
 public class Localization
 {
     private static Localization m_instance;
-    private readonly Dictionary<string, Dictionary<string, string>> m_tables = new Dictionary<string, Dictionary<string, string>>();
+    private static readonly Dictionary<string, Dictionary<string, string>> m_languages = new Dictionary<string, Dictionary<string, string>>();
     private string m_language = "English";
 
     public static Localization instance => m_instance ??= new Localization();
@@ -86,16 +86,21 @@ public class Localization
 
     public void SetupLanguage(string language) => m_language = language;
 
-    /// <summary>Adds a word (without its $) to a language's table, the current language when none is named.</summary>
+    /// <summary>Adds a word (without its $) to a language's table, this one's language when none is named.</summary>
     public void AddWord(string key, string text, string language = null)
     {
         language ??= m_language;
-        if (!m_tables.TryGetValue(language, out var table))
-            m_tables[language] = table = new Dictionary<string, string>();
+        if (!m_languages.TryGetValue(language, out var table))
+            m_languages[language] = table = new Dictionary<string, string>();
         table[key.TrimStart('$')] = text;
     }
 
-    /// <summary>Replaces each $word with its text in the current language; unknown words stay as they are.</summary>
-    public string Localize(string text) => Regex.Replace(text ?? "", @"\$([\w.]+)", match =>
-        m_tables.TryGetValue(m_language, out var table) && table.TryGetValue(match.Groups[1].Value, out var word) ? word : match.Value);
+    public bool TryTranslate(string word, out string translated)
+    {
+        translated = null;
+        return m_languages.TryGetValue(m_language, out var table) && table.TryGetValue(word.TrimStart('$'), out translated);
+    }
+
+    /// <summary>Replaces each $word with its text in this one's language; unknown words stay as they are.</summary>
+    public string Localize(string text) => Regex.Replace(text ?? "", @"\$([\w.]+)", match => TryTranslate(match.Value, out var word) ? word : match.Value);
 }
