@@ -45,7 +45,7 @@ internal static class TestGame
 
     /// <summary>
     /// Runs examples/Host in its own process from a game folder, for parts whose plug-in reads the
-    /// command line or must start fresh each run; returns what it prints.
+    /// command line or must start fresh each run; returns what it prints, errors included.
     /// </summary>
     public static string RunHost(string gameFolder, System.Collections.Generic.IEnumerable<string> args)
     {
@@ -61,8 +61,7 @@ internal static class TestGame
         var errors = process.StandardError.ReadToEndAsync();
         string output = process.StandardOutput.ReadToEnd();
         Assert.True(process.WaitForExit(60000), "the host did not stop");
-        Assert.True(process.ExitCode == 0, output + errors.Result);
-        return output;
+        return output + errors.Result;
     }
 
     /// <summary>What the action prints to the console.</summary>

@@ -25,6 +25,7 @@ internal static partial class Program
             "007_BarbarianArmor" => BarbarianArmor,
             "003_SkipMenu" => SkipMenu,
             "006_CreatureLevelControl" => CreatureLevelControl,
+            "009_CustomBuildProps" => CustomBuildProps,
             _ => null
         };
         if (part == null)

@@ -2,7 +2,9 @@
 // bundles can't be had: a bundle here is a plain-text placeholder, one asset a line:
 //   <asset name> <component type> <component type> ...
 // LoadAsset<GameObject> builds a GameObject of that name carrying those components (types of the
-// game or the engine, found by name). Blank lines and lines starting with # are skipped.
+// game or the engine, found by name); a renderer is written Renderer:<material name>. Other asset
+// types (a Sprite, say) are made with the line's name. A line "bundle <name>" gives the bundle's
+// own name. Blank lines and lines starting with # are skipped.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,7 +24,8 @@ namespace UnityEngine
             foreach (var line in reader.ReadToEnd().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
             {
                 var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                bundle.assets[words[0]] = words.Skip(1).ToArray();
+                if (words[0] == "bundle") bundle.name = words[1];
+                else bundle.assets[words[0]] = words.Skip(1).ToArray();
             }
             return bundle;
         }
@@ -35,8 +38,11 @@ namespace UnityEngine
             if (typeof(T) == typeof(GameObject))
             {
                 var gameObject = new GameObject(name);
-                foreach (var component in components)
-                    gameObject.AddComponent(FindType(component));
+                foreach (var component in components.Select(c => c.Split(':')))
+                {
+                    var added = gameObject.AddComponent(FindType(component[0]));
+                    if (added is Renderer renderer) renderer.sharedMaterial = new Material(component[1]);
+                }
                 asset = gameObject;
             }
             else
@@ -66,6 +72,11 @@ namespace UnityEngine
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
         public Material(string name) => this.name = name;
+
+        public Material(Material source) : this(source.name)
+        {
+            foreach (var (key, value) in source.floats) floats[key] = value;
+        }
 
         public float GetFloat(string name) => floats.TryGetValue(name, out var value) ? value : 0f;
 

@@ -8,8 +8,13 @@ namespace UnityEngine
 {
     public class Object
     {
+        /// <summary>Every object not destroyed yet, what Resources.FindObjectsOfTypeAll searches.</summary>
+        internal static readonly HashSet<Object> live = new HashSet<Object>();
+
         private string objectName = "";
         internal bool destroyed;
+
+        public Object() => live.Add(this);
 
         public virtual string name { get => objectName; set => objectName = value; }
 
@@ -18,6 +23,7 @@ namespace UnityEngine
         {
             if (obj is null || obj.destroyed) return;
             obj.destroyed = true;
+            live.Remove(obj);
             obj.OnDestroyed();
         }
 
@@ -100,6 +106,23 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
 
+        /// <summary>The components of this object and of all its children, inactive ones too when asked.</summary>
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            var found = new List<T>();
+            void Collect(Transform t)
+            {
+                if (!includeInactive && !t.gameObject.activeSelf) return;
+                found.AddRange(t.gameObject.components.Where(c => !c.destroyed).OfType<T>());
+                foreach (var child in t.children) Collect(child);
+            }
+            Collect(transform);
+            return found.ToArray();
+        }
+
+        /// <summary>The object itself, as the engine gives it.</summary>
+        public GameObject gameObject => this;
+
         public void SetActive(bool value)
         {
             activeSelf = value;
@@ -116,6 +139,36 @@ namespace UnityEngine
                 Destroy(component);
             foreach (var child in transform.children.ToList())
                 Destroy(child.gameObject);
+        }
+    }
+
+    public static class Resources
+    {
+        /// <summary>Every loaded object of that type, inactive ones included.</summary>
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.live.OfType<T>().ToArray();
+    }
+
+    public class Sprite : Object
+    {
+    }
+
+    public class Renderer : Component
+    {
+        private Material shared;
+        private bool instanced;
+
+        public Material sharedMaterial { get => shared; set { shared = value; instanced = false; } }
+
+        /// <summary>The renderer's own copy of its material, named "… (Instance)", made on first use as the engine does.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!instanced && shared != null) shared = new Material(shared) { name = shared.name + " (Instance)" };
+                instanced = true;
+                return shared;
+            }
+            set { shared = value; instanced = true; }
         }
     }
 

@@ -53,6 +53,7 @@ public class ItemDrop : MonoBehaviour
             public float m_movementModifier;
             public float m_equipDuration = 1f;
             public Material m_armorMaterial;
+            public PieceTable m_buildPieces;
         }
     }
 }

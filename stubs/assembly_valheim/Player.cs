@@ -11,6 +11,8 @@ public class Character : MonoBehaviour
 
 public class Humanoid : Character
 {
+    public EffectList m_deathEffects = new EffectList();
+    public EffectList m_hitEffects = new EffectList();
 }
 
 public class Player : Humanoid
