@@ -26,6 +26,7 @@ internal static partial class Program
             "003_SkipMenu" => SkipMenu,
             "006_CreatureLevelControl" => CreatureLevelControl,
             "009_CustomBuildProps" => CustomBuildProps,
+            "004_RRRBetterRaids" => RRRBetterRaids,
             _ => null
         };
         if (part == null)

@@ -46,7 +46,7 @@ namespace UnityEngine
             Time.frameCount++;
             behaviours.RemoveAll(b => !b);
             foreach (var behaviour in behaviours.ToList())
-                if (behaviour && started.Add(behaviour))
+                if (behaviour && behaviour.gameObject.activeSelf && started.Add(behaviour))
                     Call(behaviour, "Start");
             foreach (var behaviour in behaviours.ToList())
                 if (behaviour && behaviour.enabled && behaviour.gameObject.activeSelf)
@@ -88,6 +88,7 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+        public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
         public static bool operator ==(Vector3 a, Vector3 b) => a.x == b.x && a.y == b.y && a.z == b.z;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public override bool Equals(object obj) => obj is Vector3 v && this == v;
@@ -101,6 +102,14 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Floor(float f) => MathF.Floor(f);
         public static int FloorToInt(float f) => (int)MathF.Floor(f);
+    }
+
+    public static class Random
+    {
+        private static readonly System.Random random = new System.Random();
+
+        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
+        public static int Range(int min, int max) => random.Next(min, max);
     }
 
     public static class Debug

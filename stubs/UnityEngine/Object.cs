@@ -48,6 +48,8 @@ namespace UnityEngine
                     field.SetValue(to, field.GetValue(from));
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object => live.OfType<T>().Where(o => o is not Component c || c.gameObject.activeSelf).ToArray();
+
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object obj) => !IsNull(obj);

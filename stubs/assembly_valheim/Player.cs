@@ -7,6 +7,13 @@ using UnityEngine;
 
 public class Character : MonoBehaviour
 {
+    /// <summary>The character dies: it is removed from the world.</summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void OnDeath()
+    {
+        Console.WriteLine($"{name} died");
+        Destroy(gameObject);
+    }
 }
 
 public class Humanoid : Character
@@ -22,6 +29,9 @@ public class Player : Humanoid
     public float m_maxCarryWeight = 300f;
     public float m_maxPlaceDistance = 5f;
     public Piece m_hoveringPiece;
+    /// <summary>How many base pieces stand near the player; raids come only to a base (3 or more).</summary>
+    public int m_baseValue;
+    public Heightmap.Biome m_currentBiome = Heightmap.Biome.Meadows;
     private Skills m_skills = new Skills();
 
     public Skills GetSkills() => m_skills;

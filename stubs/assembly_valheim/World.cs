@@ -94,7 +94,7 @@ public class World
     public static string GenerateSeed()
     {
         const string chars = "abcdefghijklmnpqrstuvwxyzABCDEFGHIJKLMNPQRSTUVWXYZ023456789";
-        return new string(Enumerable.Range(0, 10).Select(_ => chars[Random.Shared.Next(chars.Length)]).ToArray());
+        return new string(Enumerable.Range(0, 10).Select(_ => chars[UnityEngine.Random.Range(0, chars.Length)]).ToArray());
     }
 
     /// <summary>The world of that name, or a new one with a fresh seed, saved.</summary>

@@ -50,4 +50,6 @@ public class ZNet : MonoBehaviour
     }
 
     public bool IsServer() => m_isServer;
+
+    public bool IsDedicated() => false;
 }
