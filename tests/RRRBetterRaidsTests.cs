@@ -81,6 +81,8 @@ public class RRRBetterRaidsTests
         Assert.Equal("army_eikthyr: requires [defeated_eikthyr] not [], biome Meadows; spawns Boar (Boar) max 2 level 1-1", Event(output, "army_eikthyr"));
         Assert.DoesNotContain("army_eikthyr_T", output);
         Assert.Contains("biome None", Event(output, "RRR_EvGhosts_T2"));
+        // The forced environment applies even where the event has no biome.
+        Assert.Contains("duration 20 s, in its biome True", output);
     }
 
     [Fact]
