@@ -21,16 +21,10 @@ Recipe item 3 amount = 2
 Recipe item 3 amount per level = 1
 ";
 
-    private static GameObject Prefab(string name, params System.Type[] components)
-    {
-        var prefab = new GameObject(name);
-        foreach (var type in components) prefab.AddComponent(type);
-        return prefab;
-    }
 
     // The game's prefabs are the same assets each time a scene wakes.
-    private static readonly GameObject[] stations = { Prefab("forge", typeof(CraftingStation)), Prefab("piece_workbench", typeof(CraftingStation)) };
-    private static readonly GameObject[] items = { Prefab("Bronze", typeof(ItemDrop)), Prefab("DeerHide", typeof(ItemDrop)), Prefab("BoneFragments", typeof(ItemDrop)) };
+    private static readonly GameObject[] stations = { TestGame.Build("forge", typeof(CraftingStation)), TestGame.Build("piece_workbench", typeof(CraftingStation)) };
+    private static readonly GameObject[] items = { TestGame.Build("Bronze", typeof(ItemDrop)), TestGame.Build("DeerHide", typeof(ItemDrop)), TestGame.Build("BoneFragments", typeof(ItemDrop)) };
 
     /// <summary>Wakes an ObjectDB holding the game's items the armor refers to, with the stations in ZNetScene.</summary>
     private static ObjectDB WakeObjectDB(bool withIronChest = true)
@@ -42,7 +36,7 @@ Recipe item 3 amount per level = 1
         objectDB.m_items.AddRange(items);
         if (withIronChest)
         {
-            var chest = Prefab("ArmorIronChest", typeof(ItemDrop));
+            var chest = TestGame.Build("ArmorIronChest", typeof(ItemDrop));
             var material = chest.GetComponent<ItemDrop>().m_itemData.m_shared.m_armorMaterial = new Material("iron");
             material.SetFloat("_MetalGlossiness", 0.8f);
             material.SetFloat("_Glossiness", 0.6f);

@@ -19,32 +19,26 @@ public class CustomBuildPropsTests
     private static EffectList Effects(string prefab) =>
         new EffectList { m_effectPrefabs = new[] { new EffectList.EffectData { m_prefab = new GameObject(prefab) } } };
 
-    private static GameObject Prefab(string name, params System.Type[] components)
-    {
-        var prefab = new GameObject(name);
-        foreach (var type in components) prefab.AddComponent(type);
-        return prefab;
-    }
 
     /// <summary>Wakes ObjectDB with the Hammer, after ZNetScene with the effect sources and the game's wood_mat; returns the Hammer's pieces.</summary>
     private static List<GameObject> WakeObjectDB(Material gameMaterial)
     {
         var scene = new GameObject("_NetScene").AddComponent<ZNetScene>();
-        var woodwall = Prefab("woodwall", typeof(Piece), typeof(WearNTear));
+        var woodwall = TestGame.Build("woodwall", typeof(Piece), typeof(WearNTear));
         woodwall.GetComponent<Piece>().m_placeEffect = Effects("sfx_build_wood");
         var wall = woodwall.GetComponent<WearNTear>();
         (wall.m_destroyedEffect, wall.m_hitEffect, wall.m_switchEffect) = (Effects("wood_destroyed"), Effects("wood_hit"), Effects("wood_switch"));
-        var skeleton = Prefab("Skeleton", typeof(Humanoid)).GetComponent<Humanoid>();
+        var skeleton = TestGame.Build("Skeleton", typeof(Humanoid)).GetComponent<Humanoid>();
         (skeleton.m_deathEffects, skeleton.m_hitEffects) = (Effects("skeleton_death"), Effects("skeleton_hit"));
-        scene.m_prefabs.AddRange(new[] { woodwall, skeleton.gameObject, Prefab("piece_workbench", typeof(CraftingStation)) });
+        scene.m_prefabs.AddRange(new[] { woodwall, skeleton.gameObject, TestGame.Build("piece_workbench", typeof(CraftingStation)) });
         new Material("surtlingcore_");
 
         var holder = new GameObject("_GameMain");
         holder.SetActive(false);
         var objectDB = holder.AddComponent<ObjectDB>();
-        var hammer = Prefab("Hammer", typeof(ItemDrop));
-        var pieces = hammer.GetComponent<ItemDrop>().m_itemData.m_shared.m_buildPieces = Prefab("_HammerPieceTable", typeof(PieceTable)).GetComponent<PieceTable>();
-        objectDB.m_items.AddRange(new[] { hammer, Prefab("Wood", typeof(ItemDrop)), Prefab("Resin", typeof(ItemDrop)) });
+        var hammer = TestGame.Build("Hammer", typeof(ItemDrop));
+        var pieces = hammer.GetComponent<ItemDrop>().m_itemData.m_shared.m_buildPieces = TestGame.Build("_HammerPieceTable", typeof(PieceTable)).GetComponent<PieceTable>();
+        objectDB.m_items.AddRange(new[] { hammer, TestGame.Build("Wood", typeof(ItemDrop)), TestGame.Build("Resin", typeof(ItemDrop)) });
         holder.SetActive(true);
         return pieces.m_pieces;
     }

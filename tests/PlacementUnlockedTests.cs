@@ -6,13 +6,6 @@ using Xunit;
 
 public class PlacementUnlockedTests
 {
-    private static GameObject Build(string name, params Type[] components)
-    {
-        var built = new GameObject(name);
-        foreach (var type in components)
-            built.AddComponent(type);
-        return built;
-    }
 
     [Theory]
     [InlineData(typeof(Fireplace))]
@@ -21,7 +14,7 @@ public class PlacementUnlockedTests
     public void Stations_lose_their_placement_limits(Type kind)
     {
         TestGame.Load("PlacementUnlocked");
-        var built = Build(kind.Name, typeof(Piece), typeof(WearNTear));
+        var built = TestGame.Build(kind.Name, typeof(Piece), typeof(WearNTear));
         var piece = built.GetComponent<Piece>();
         piece.m_notOnFloor = piece.m_groundOnly = piece.m_notOnWood = true;
         built.GetComponent<WearNTear>().m_materialType = WearNTear.MaterialType.Iron;
@@ -49,11 +42,11 @@ public class PlacementUnlockedTests
     public void Pieces_built_on_a_ship_follow_it_and_keep_their_network_position()
     {
         TestGame.Load("PlacementUnlocked");
-        var ship = Build("Karve", typeof(Rigidbody));
-        var deck = Build("karve_deck", typeof(Piece), typeof(Collider), typeof(WearNTear), typeof(ZNetView));
+        var ship = TestGame.Build("Karve", typeof(Rigidbody));
+        var deck = TestGame.Build("karve_deck", typeof(Piece), typeof(Collider), typeof(WearNTear), typeof(ZNetView));
         deck.transform.SetParent(ship.transform);
-        var player = Build("Player", typeof(Player)).GetComponent<Player>();
-        var floor = Build("wood_floor", typeof(Piece), typeof(WearNTear), typeof(ZNetView)).GetComponent<Piece>();
+        var player = TestGame.Build("Player", typeof(Player)).GetComponent<Player>();
+        var floor = TestGame.Build("wood_floor", typeof(Piece), typeof(WearNTear), typeof(ZNetView)).GetComponent<Piece>();
         Physics.target = new RaycastHit { collider = deck.GetComponent<Collider>(), point = new Vector3(1, 2, 0) };
         Assert.True(player.PieceRayTest(out var point, out _, out var hitPiece, out _, out _, false));
         Assert.Equal(deck.GetComponent<Piece>(), hitPiece);

@@ -41,6 +41,14 @@ internal static class TestGame
         if (frame) EngineLoop.Frame();
     }
 
+    /// <summary>A GameObject with these components, each woken as it is added.</summary>
+    public static GameObject Build(string name, params Type[] components)
+    {
+        var built = new GameObject(name);
+        foreach (var type in components) built.AddComponent(type);
+        return built;
+    }
+
     public static BaseUnityPlugin Plugin(string guid) => Chainloader.PluginInfos[guid].Instance;
 
     /// <summary>
