@@ -36,7 +36,7 @@ namespace UnityEngine
         {
             var copy = new GameObject(original.name + "(Clone)");
             copy.transform.position = position;
-            foreach (var component in original.components.Where(c => c is not UnityEngine.Transform && !c.destroyed).ToList())
+            foreach (var component in original.components.Where(c => c is not UnityEngine.Transform).ToList())
                 copy.AddComponent(component.GetType(), c => CopyFields(component, c));
             return copy;
         }
@@ -60,6 +60,7 @@ namespace UnityEngine
 
     public class GameObject : Object
     {
+        /// <summary>A destroyed component leaves this list at once.</summary>
         internal readonly List<Component> components = new List<Component>();
 
         private readonly HashSet<Component> awake = new HashSet<Component>();
@@ -104,9 +105,9 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
+        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
         /// <summary>The components of this object and of all its children, inactive ones too when asked.</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -115,7 +116,7 @@ namespace UnityEngine
             void Collect(Transform t)
             {
                 if (!includeInactive && !t.gameObject.activeSelf) return;
-                found.AddRange(t.gameObject.components.Where(c => !c.destroyed).OfType<T>());
+                found.AddRange(t.gameObject.components.OfType<T>());
                 foreach (var child in t.children) Collect(child);
             }
             Collect(transform);
