@@ -90,25 +90,36 @@ namespace MonoMod.RuntimeDetour.HookGen
             }
         }
 
+        /// <summary>Per orig delegate type, a compiled maker of that type's delegates around a call taking the arguments as an array.</summary>
+        private static readonly Dictionary<Type, Func<Func<object[], object>, Delegate>> origMakers = new Dictionary<Type, Func<Func<object[], object>, Delegate>>();
+
         /// <summary>An orig delegate of the hook's own orig type that calls the next level down.</summary>
         private static Delegate Orig(Type origType, MethodBase method, List<Delegate> list, int level)
         {
+            if (!origMakers.TryGetValue(origType, out var make))
+                origMakers[origType] = make = OrigMaker(origType);
+            return make(all => Call(method, list, level, all));
+        }
+
+        private static Func<Func<object[], object>, Delegate> OrigMaker(Type origType)
+        {
             var invoke = origType.GetMethod("Invoke");
+            var next = Expression.Parameter(typeof(Func<object[], object>), "next");
             var parameters = invoke.GetParameters().Select(p => Expression.Parameter(p.ParameterType, p.Name)).ToArray();
             var array = Expression.Variable(typeof(object[]), "all");
             var result = Expression.Variable(typeof(object), "result");
             var body = new List<Expression>
             {
                 Expression.Assign(array, Expression.NewArrayInit(typeof(object), parameters.Select(p => Expression.Convert(p, typeof(object))))),
-                Expression.Assign(result, Expression.Call(typeof(HookEndpointManager).GetMethod(nameof(Call), BindingFlags.NonPublic | BindingFlags.Static),
-                    Expression.Constant(method, typeof(MethodBase)), Expression.Constant(list), Expression.Constant(level), array))
+                Expression.Assign(result, Expression.Invoke(next, array))
             };
             for (int i = 0; i < parameters.Length; i++)
                 if (parameters[i].IsByRef)
                     body.Add(Expression.Assign(parameters[i], Expression.Convert(Expression.ArrayIndex(array, Expression.Constant(i)), parameters[i].Type)));
             if (invoke.ReturnType != typeof(void))
                 body.Add(Expression.Convert(result, invoke.ReturnType));
-            return Expression.Lambda(origType, Expression.Block(invoke.ReturnType, new[] { array, result }, body), parameters).Compile();
+            var orig = Expression.Lambda(origType, Expression.Block(invoke.ReturnType, new[] { array, result }, body), parameters);
+            return Expression.Lambda<Func<Func<object[], object>, Delegate>>(orig, next).Compile();
         }
     }
 }
