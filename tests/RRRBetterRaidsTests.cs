@@ -40,6 +40,11 @@ public class RRRBetterRaidsTests
         Assert.Contains("RRR_EvGhosts_T2 is not among the events", output);
         Assert.DoesNotContain("\nRRR_EvGhosts_T2:", output);
         Assert.Contains("RRR_EvDeathsquitos_T5:", output);
+
+        // Timer control off leaves the timer and chance alone when no one is home, too.
+        output = Run(new string[0], Raids("[Features]\nEnableEventTimerControl = false\n"));
+        Assert.Matches(@"no one is home: an event is tried ---\nevent none, timer [0-9.]+ s, chance 20%", output);
+        Assert.DoesNotContain("timer 2700 s", output);
     }
 
     [Fact]

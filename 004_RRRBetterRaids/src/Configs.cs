@@ -336,7 +336,7 @@ public static class Configs
     [HarmonyPatch(typeof(RandEventSystem), "GetPossibleRandomEvents")]
     private static void Postfix(RandEventSystem __instance, List<KeyValuePair<RandomEvent, Vector3>> __result)
     {
-      if (!Patch_PostponeEventIfNoOneHome.PatchIsEnabled()) { return; }
+      if (!Patch_PostponeEventIfNoOneHome.PatchIsEnabled() || !EnableEventTimerControl.GetValue()) { return; }
 
       // A possible event restores the configured chance. With none, the timer is set one minute
       // short of the interval, so another attempt comes about a minute later at full chance.
