@@ -63,6 +63,7 @@ Recipe item 3 amount per level = 1
         Assert.Equal(-0.1f, helmet.m_movementModifier, 5);
         Assert.Equal(2.5f, helmet.m_equipDuration);
         Assert.Equal(8f, helmet.m_armor);
+        Assert.Equal(4, helmet.m_maxQuality);
         var chest = objectDB.GetItemPrefab("ArmorBarbarianBronzeChestJD").GetComponent<ItemDrop>().m_itemData.m_shared;
         Assert.Equal(-0.05f, chest.m_movementModifier, 5);
         Assert.NotNull(objectDB.GetItemPrefab("ArmorBarbarianBronzeLegsJD"));

@@ -69,6 +69,8 @@ namespace BarbarianArmor
             defBaseDurability = _defBaseDurability;
             defDurabilityPerLevel = _defDurabilityPerLevel;
             defMovementSpeedModifier = _defMovSpMod;
+            // Every piece upgrades to quality 4 unless the config says otherwise.
+            defMaxUpgradeLvl = 4;
             defEquipTime = _defEquipTime;
         }
 
