@@ -4,7 +4,8 @@
 // LoadAsset<GameObject> builds a GameObject of that name carrying those components (types of the
 // game or the engine, found by name); a renderer is written Renderer:<material name>. Other asset
 // types (a Sprite, say) are made with the line's name. A line "bundle <name>" gives the bundle's
-// own name. Blank lines and lines starting with # are skipped.
+// own name. Blank lines and lines starting with # are skipped. As in the engine, the bundle keeps
+// its stream and reads an asset from it when the asset is loaded, so the stream must stay open.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,11 +17,12 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, string[]> assets = new Dictionary<string, string[]>();
         private readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        private Stream stream;
 
         public static AssetBundle LoadFromStream(Stream stream)
         {
-            var bundle = new AssetBundle();
-            using var reader = new StreamReader(stream);
+            var bundle = new AssetBundle { stream = stream };
+            using var reader = new StreamReader(stream, leaveOpen: true);
             foreach (var line in reader.ReadToEnd().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
             {
                 var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -33,6 +35,7 @@ namespace UnityEngine
         public T LoadAsset<T>(string name) where T : Object
         {
             if (loaded.TryGetValue(name, out var found)) return found as T;
+            if (!stream.CanRead) throw new ObjectDisposedException(nameof(stream), "The asset bundle's stream was closed before " + name + " was loaded.");
             if (!assets.TryGetValue(name, out var components)) return null;
             Object asset;
             if (typeof(T) == typeof(GameObject))

@@ -12,10 +12,9 @@ namespace CustomBuildProps.AssetManager {
 
         public static AssetBundle GetAssetBundleFromResources(string fileName) {
             // Exactly one file in the assets folder must end with the given name; none or several
-            // make Single throw.
-            using(var stream = new FileStream(Directory.EnumerateFiles(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "assets")).Single(str => str.EndsWith(fileName)), FileMode.Open, FileAccess.Read)) {
-                return AssetBundle.LoadFromStream(stream);
-            }
+            // make Single throw. The bundle reads its assets from the stream, so it is left open.
+            var stream = new FileStream(Directory.EnumerateFiles(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "assets")).Single(str => str.EndsWith(fileName)), FileMode.Open, FileAccess.Read);
+            return AssetBundle.LoadFromStream(stream);
         }
         // Mat entries from all prefabs should be named the same as the model/material texture.
         public static void GetAllMaterials()
