@@ -52,6 +52,11 @@ public class CustomBuildPropsTests
 
         var woodMaterial = new Material("wood_mat");
         var pieces = WakeObjectDB(woodMaterial);
+        // Another world wakes ObjectDB again: the Hammer still lists each piece once.
+        var again = new GameObject("_GameMain");
+        again.SetActive(false);
+        again.AddComponent<ObjectDB>().m_items.AddRange(ObjectDB.instance.m_items);
+        again.SetActive(true);
         // The plug-in builds its pieces after every ObjectDB wake; the other parts' tests wake theirs without the Hammer.
         ValheimLib.ODB.ObjectDBHelper.OnAfterInit -= (System.Action)System.Delegate.CreateDelegate(typeof(System.Action),
             System.Type.GetType("CustomBuildingItems.CustomBuildingItemsPlugin, CustomBuildingItems").GetMethod("AddPieceToTool"));

@@ -22,6 +22,7 @@ namespace CustomBuildingItems {
         private static ManualLogSource logger;
         static private CustomBuildingItemsJson.Main jsonTable;
         static AssetBundle assetBundle;
+        static Harmony harmony;
 
         public static void CreateItem(string prefabExtension, string assetLocation, string prefabName,
                         string iconName, string itemName, 
@@ -95,9 +96,10 @@ namespace CustomBuildingItems {
             pieceObj.NetworkRegister();
 
             var hammerComponent = Prefab.Cache.GetPrefab<GameObject>("Hammer").GetComponent<ItemDrop>();
-            // Adding to the hammer's piece list is what makes the piece appear in the build menu;
-            // running this twice would list it twice.
-            hammerComponent.m_itemData.m_shared.m_buildPieces.m_pieces.Add(pieceObj.gameObject);
+            // Adding to the hammer's piece list is what makes the piece appear in the build menu; a
+            // piece listed by an earlier ObjectDB init is not listed again.
+            var buildPieces = hammerComponent.m_itemData.m_shared.m_buildPieces.m_pieces;
+            if (!buildPieces.Exists(piece => piece.name == pieceObj.name)) buildPieces.Add(pieceObj.gameObject);
         }
         private static Dictionary<string, Piece.PieceCategory> pieceCategory = new Dictionary<string, Piece.PieceCategory>() {
             {"Furniture", Piece.PieceCategory.Furniture},
@@ -113,8 +115,8 @@ namespace CustomBuildingItems {
             {"Fire", Piece.ComfortGroup.Fire},
         };
         public static void AddPieceToTool() {
-            // Patching runs on every ObjectDB init that reaches this method.
-            Harmony.CreateAndPatchAll(Assembly.GetExecutingAssembly());
+            // Patching runs once, on the first ObjectDB init that reaches this method.
+            harmony ??= Harmony.CreateAndPatchAll(Assembly.GetExecutingAssembly());
             // The material table is rebuilt here because ObjectDB is now loaded and the game's
             // materials can be found.
             AssetBundleHelper.GetAllMaterials();
