@@ -415,8 +415,8 @@ public class SkipMenuPlugin : BaseUnityPlugin
             // If a world is selected, start the game without asking for a world again!
             if (loadedWorld is not null)
             {
-                // The start panel is hidden before the transition; QuickTransitionToMain shows it
-                // again after LoadMainScene.
+                // The start panel is hidden before the transition and stays hidden while the main
+                // scene loads.
                 __instance.m_startGamePanel.SetActive(false);
                 AccessTools.Method(typeof(FejdStartup), "TransitionToMainScene").Invoke(__instance, null);
             }
@@ -431,7 +431,7 @@ public class SkipMenuPlugin : BaseUnityPlugin
             
             logger.LogDebug($"Accelerating transition...");
             AccessTools.DeclaredMethod(typeof(FejdStartup), "LoadMainScene").Invoke(__instance, null);
-            __instance.m_startGamePanel.SetActive(true);
+            __instance.m_startGamePanel.SetActive(false);
             return false;
         }
 
