@@ -4,8 +4,9 @@
 // LoadAsset<GameObject> builds a GameObject of that name carrying those components (types of the
 // game or the engine, found by name); a renderer is written Renderer:<material name>. Other asset
 // types (a Sprite, say) are made with the line's name. A line "bundle <name>" gives the bundle's
-// own name. Blank lines and lines starting with # are skipped. As in the engine, the bundle keeps
-// its stream and reads an asset from it when the asset is loaded, so the stream must stay open.
+// own name. Blank lines and lines starting with # are skipped. The engine reads an asset from the
+// bundle's stream when the asset is loaded, so the bundle keeps its stream and LoadAsset fails once
+// that stream is closed.
 using System;
 using System.Collections.Generic;
 using System.IO;
