@@ -9,7 +9,7 @@ namespace barbarianArmor
     {
         [HarmonyPatch(typeof(ObjectDB), "Awake")]
         [HarmonyPostfix]
-        static void insert(ObjectDB __instance)
+        static void RemoveIronChestGloss(ObjectDB __instance)
         {
             var item = __instance.GetItemPrefab("ArmorIronChest");
             // If the prefab is absent, nothing is logged or changed.
