@@ -128,14 +128,14 @@ namespace BarbarianArmor
         public void ApplyStats(ItemDrop item)
         {
             ItemDrop.ItemData.SharedData shared = item.m_itemData.m_shared;
-            shared.m_weight = (float)this.weight.Value;
-            shared.m_armor = (float)this.armor.Value;
-            shared.m_armorPerLevel = (float)this.armorPerLevel.Value;
-            shared.m_maxDurability = (float)this.baseDurability.Value;
-            shared.m_durabilityPerLevel = (float)this.durabilityPerLevel.Value;
+            shared.m_weight = this.weight.Value;
+            shared.m_armor = this.armor.Value;
+            shared.m_armorPerLevel = this.armorPerLevel.Value;
+            shared.m_maxDurability = this.baseDurability.Value;
+            shared.m_durabilityPerLevel = this.durabilityPerLevel.Value;
             // The config stores a whole percent and the item wants a fraction, so the default -5
             // becomes -0.05.
-            shared.m_movementModifier = (float)this.movementSpeedModifier.Value / 100f;
+            shared.m_movementModifier = this.movementSpeedModifier.Value / 100f;
             shared.m_equipDuration = this.equipTime.Value;
             shared.m_maxQuality = this.maxUpgradeLvl.Value;
         }
