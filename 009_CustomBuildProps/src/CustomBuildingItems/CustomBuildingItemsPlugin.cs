@@ -43,7 +43,7 @@ namespace CustomBuildingItems {
             assetBundle.Unload(false);
             pieceObj.name = itemName;
 
-            List<Piece.Requirement> m_resources = new List<Piece.Requirement>();
+            List<Piece.Requirement> resources = new List<Piece.Requirement>();
             // Each requirement key must name an item prefab in ObjectDB; an unknown name makes
             // GetItemPrefab yield nothing and the GetComponent call fails.
             foreach (var entry in requirements) {
@@ -52,10 +52,8 @@ namespace CustomBuildingItems {
                     m_amount = entry.Value.Item1,
                     m_recover = entry.Value.Item2
                 };
-                m_resources.Add(req);
+                resources.Add(req);
             }
-            Piece.Requirement[] m_resourcesArray = new Piece.Requirement[m_resources.Count];
-            m_resources.CopyTo(m_resourcesArray);
 
             // Piece settings from the config are applied only when the prefab has no Piece of its
             // own; a Piece built into the prefab keeps its values, icon and costs included.
@@ -64,7 +62,7 @@ namespace CustomBuildingItems {
                 piece.m_icon = icon;
                 piece.m_name = itemName;
                 piece.m_category = category;
-                piece.m_resources = m_resourcesArray;
+                piece.m_resources = resources.ToArray();
                 piece.m_craftingStation = Mock<CraftingStation>.Create(craftingStation);
 
                 piece.m_canBeRemoved = true;
@@ -107,7 +105,7 @@ namespace CustomBuildingItems {
             {"Crafting", Piece.PieceCategory.Crafting},
             {"Building", Piece.PieceCategory.Building},
         };
-        private static Dictionary<string, Piece.ComfortGroup> pieceComformGroup = new Dictionary<string, Piece.ComfortGroup>() {
+        private static Dictionary<string, Piece.ComfortGroup> pieceComfortGroup = new Dictionary<string, Piece.ComfortGroup>() {
             {"None", Piece.ComfortGroup.None },
             {"Banner", Piece.ComfortGroup.Banner },
             {"Bed", Piece.ComfortGroup.Bed },
@@ -134,7 +132,7 @@ namespace CustomBuildingItems {
                 CreateItem( item.bundleExtension, item.assetLocation, item.prefabName, item.iconName, item.itemName,
                             requirements, pieceCategory[item.category], item.replacementEffectsItem, item.craftingStation, 
                             item.noInWater, item.clipGround, item.randomTarget, item.primaryTarget, item.ceilingOnly, item.waterPiece, item.clipEverything, item.noClipping, 
-                            pieceComformGroup[item.comfortGroup], item.comfort);
+                            pieceComfortGroup[item.comfortGroup], item.comfort);
             }
         }
         void Awake() {
