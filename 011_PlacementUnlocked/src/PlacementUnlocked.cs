@@ -27,7 +27,7 @@ namespace PlacementUnlocked
         public static FieldInfo notOnFloorField = typeof(Piece).GetField("m_notOnFloor");
         public static FieldInfo groundOnlyField = typeof(Piece).GetField("m_groundOnly");
         public static FieldInfo notOnWoodField = typeof(Piece).GetField("m_notOnWood");
-        public static FieldInfo materialType = typeof(WearNTear).GetField("m_materialType");
+        public static FieldInfo materialTypeField = typeof(WearNTear).GetField("m_materialType");
 
         /// <summary>
         /// Pieces that were parented onto another piece when placed. Entries are never removed, so

@@ -36,7 +36,7 @@ namespace PlacementUnlocked
                 new CodeInstruction(OpCodes.Ldarg_0),                                       // this
                 new CodeInstruction(OpCodes.Call, PlacementUnlocked.getComponentWearNTear), // x.GetComponent<WearNTear>()
                 new CodeInstruction(OpCodes.Ldc_I4_0),                                      // 0
-                new CodeInstruction(OpCodes.Stfld, PlacementUnlocked.materialType),         // x.m_materialType = 0
+                new CodeInstruction(OpCodes.Stfld, PlacementUnlocked.materialTypeField),    // x.m_materialType = 0
             });
             return l.AsEnumerable();
             
