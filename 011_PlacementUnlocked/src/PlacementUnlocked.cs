@@ -48,7 +48,7 @@ namespace PlacementUnlocked
             foreach (var e in BoatObjects)
             {
                 // This uses Unity's overloaded bool conversion, so destroyed pieces are skipped.
-                if(!e == false)
+                if (e)
                 {
                     // Copies the transform position into the network ZDO, so other clients see
                     // where the child piece has moved with its parent.
