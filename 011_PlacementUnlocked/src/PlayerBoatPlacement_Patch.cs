@@ -29,13 +29,13 @@ namespace PlacementUnlocked
             if (__result)
             {
                 Piece lastPlayerHoverPiece = AccessTools.Field(typeof(Player), "m_hoveringPiece").GetValue(__instance) as Piece;
-                List<Piece> m_allPieces = AccessTools.Field(typeof(Piece), "m_allPieces").GetValue(null) as List<Piece>;
+                List<Piece> allPieces = AccessTools.Field(typeof(Piece), "m_allPieces").GetValue(null) as List<Piece>;
 
                 // Needs a hovered piece to attach to and at least one existing piece. The newest
                 // piece is taken to be the last entry in m_allPieces.
-                if (lastPlayerHoverPiece && m_allPieces != null && m_allPieces.Count > 0)
+                if (lastPlayerHoverPiece && allPieces != null && allPieces.Count > 0)
                 {
-                    var lastPlacedPiece = m_allPieces[m_allPieces.Count - 1];
+                    var lastPlacedPiece = allPieces[allPieces.Count - 1];
                     var wnt = lastPlacedPiece.GetComponent<WearNTear>();
 
                     Debug.Log("LastPlayerHoverObject [" + lastPlayerHoverPiece?.name + "] / LastPlacedPiece [" + lastPlacedPiece.gameObject.name + "]");
