@@ -28,7 +28,7 @@ public static class CustomEvents
     endMsg = "The dead rest...",
     forceEnv = "Darklands_dark",
     minTier = 2,
-    keysReq = ["killed_ghost"],
+    keysReq = [Plugin.KeyKilledGhost],
   };
 
   public static readonly CustomEvent EvDeathsquitos = new()
@@ -37,7 +37,7 @@ public static class CustomEvents
     startMsg = "A tiny bite can make you itch...",
     endMsg = "The buzzing fades...",
     minTier = 5,
-    keysReq = ["killed_deathsquito"],
+    keysReq = [Plugin.KeyKilledDeathsquito],
   };
 
   public static readonly CustomEvent EvHostiles = new()

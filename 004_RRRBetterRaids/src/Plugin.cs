@@ -26,8 +26,8 @@ public class Plugin : BaseUnityPlugin
   internal const float EventResetPeriod = 10f;
   internal const float EventDuration = 20f;
   /// <summary>
-  /// These must match the keysReq strings in CustomEvents, or the events that depend on them can
-  /// never start.
+  /// The global keys set when a Ghost or a Deathsquito dies; the custom events of those mobs
+  /// require them.
   /// </summary>
   public const string KeyKilledGhost = "killed_ghost";
   public const string KeyKilledDeathsquito = "killed_deathsquito";
