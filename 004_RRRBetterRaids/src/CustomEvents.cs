@@ -229,8 +229,7 @@ public static class CustomEvents
     spData.m_maxSpawned = 2;
     // The event's minimum tier is used as the progression base, so the lowest generated tier is
     // the start of scaling.
-    int totalToSpawnAtTier = EvGrigs.minTier;
-    Events.ScaleEvProgLevel(spData, totalToSpawnAtTier, newTier);
+    Events.ScaleEvProgLevel(spData, EvGrigs.minTier, newTier);
   }
   #endregion
   /// <summary>
@@ -239,23 +238,21 @@ public static class CustomEvents
   /// </summary>
   private static RandomEvent MakeBaseEvent()
   {
-    var baseEvent = new RandomEvent()
+    return new RandomEvent()
     {
       m_duration = 120f,
       m_biome = None,
       m_spawn = [MakeBaseSpawnData()], // needs editing contents
     };
-    return baseEvent;
   }
   internal static SpawnSystem.SpawnData MakeBaseSpawnData()
   {
-    var baseSpawnData = new SpawnSystem.SpawnData()
+    return new SpawnSystem.SpawnData()
     {
       m_biome = Meadows | BlackForest | Swamp | Mountain | Plains | AshLands | DeepNorth | Ocean | Mistlands,
       m_huntPlayer = true,
       //this makes it possible for default spawn data to spawn with velocity (like the trolltosser)
       m_minAltitude = 0f,
     };
-    return baseSpawnData;
   }
 }
