@@ -16,7 +16,7 @@ public static class CustomEvents
     public string endMsg = null;
     public string forceEnv = null;
     public int minTier = 1;
-    public int maxTier = 6;
+    public int maxTier = Events.MaxTier;
     public string[] keysReq = [];
     public string[] keysNotReq = [];
   }
@@ -249,7 +249,7 @@ public static class CustomEvents
   {
     return new SpawnSystem.SpawnData()
     {
-      m_biome = Meadows | BlackForest | Swamp | Mountain | Plains | AshLands | DeepNorth | Ocean | Mistlands,
+      m_biome = Events.AllBiomes,
       m_huntPlayer = true,
       //this makes it possible for default spawn data to spawn with velocity (like the trolltosser)
       m_minAltitude = 0f,

@@ -11,12 +11,12 @@ namespace RRRBetterRaids;
 /// </summary>
 internal static class Events
 {
-  private const int MaxTier = 6;
+  internal const int MaxTier = 6;
 
   /// <summary>The global key that unlocks each tier, by tier; tier 1 (index 1) needs none.</summary>
   private static readonly string[] TierKeys = [null, null, "defeated_eikthyr", "defeated_gdking", "defeated_bonemass", "defeated_dragon", "defeated_goblinking"];
 
-  private const Heightmap.Biome AllBiomes = Meadows | BlackForest | Swamp | Mountain | Plains | AshLands | DeepNorth | Ocean | Mistlands;
+  internal const Heightmap.Biome AllBiomes = Meadows | BlackForest | Swamp | Mountain | Plains | AshLands | DeepNorth | Ocean | Mistlands;
 
   internal static void AdjustToTier(RandomEvent ev, int tier)
   {
