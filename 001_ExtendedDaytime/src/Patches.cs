@@ -14,8 +14,7 @@ namespace ExtendedDaytime
             {
                 // Subtract 1, clamp to 1..100, then divide by 1000. A factor of 2 gives 0.001 per
                 // tick, and 11 gives 0.01. Any factor of 2 or below still gives 0.001.
-                float i = Mathf.Clamp(ExtendedDaytime.dayFactor.Value - 1, 1, 100) / 1000;
-                __instance.m_smoothDayFraction -= i;
+                __instance.m_smoothDayFraction -= Mathf.Clamp(ExtendedDaytime.dayFactor.Value - 1, 1, 100) / 1000;
             }
         }
     }
