@@ -17,8 +17,7 @@ namespace SkillBasedCarryweight
         [HarmonyPostfix]
         private static void PlayerGetMaxCarryWeightHook(Player __instance, ref float __result)
         {
-            var self = Traverse.Create(__instance);
-            Skills skills = self.Field("m_skills").GetValue<Skills>();
+            Skills skills = Traverse.Create(__instance).Field("m_skills").GetValue<Skills>();
             float skillfactor = skills.GetSkillFactor(Skills.SkillType.Jump) * 0.3f + skills.GetSkillFactor(Skills.SkillType.Sneak) * 0.2f +
                 skills.GetSkillFactor(Skills.SkillType.Run) * 0.4f + skills.GetSkillFactor(Skills.SkillType.Swim) * 0.1f;
             // Weights sum to 1.0, so the bonus peaks at 200; a factor of 0.5 everywhere adds 100.
