@@ -276,7 +276,7 @@ public class SkipMenuPlugin : BaseUnityPlugin
         static PlayerProfile loadedChar;
 
         // stand-in for FejdStartup.SetSelectedProfile
-        static void SetSelectedProfile_Stub(FejdStartup __instance, string g) { }
+        static void SetSelectedProfile_Stub(FejdStartup __instance, string filename) { }
 
         // stand-in for FejdStartup.UpdateCharacterList
         static void UpdateCharacterList_Stub(FejdStartup __instance) { }
